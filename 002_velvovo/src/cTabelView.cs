@@ -17,9 +17,9 @@ namespace velvovo
         private IContainer components;
         private Image imgTab = null;
         private Graphics g = null;
-        public Image imgTabL = Image.FromFile(Application.StartupPath + @"\ui\default\tabL.BMP", true);
-        public Image imgTabM = Image.FromFile(Application.StartupPath + @"\ui\default\tabM.BMP", true);
-        public Image imgTabR = Image.FromFile(Application.StartupPath + @"\ui\default\tabR.BMP", true);
+        public Image imgTabL = Image.FromFile(Application.StartupPath + @"/ui/default/tabL.BMP", true);
+        public Image imgTabM = Image.FromFile(Application.StartupPath + @"/ui/default/tabM.BMP", true);
+        public Image imgTabR = Image.FromFile(Application.StartupPath + @"/ui/default/tabR.BMP", true);
         private PictureBox pictureBox2;
 
         public cTabelView()
@@ -39,7 +39,7 @@ namespace velvovo
                 {
                     this.g.Dispose();
                 }
-                this.imgTab = new Bitmap(base.Width, 0x12, PixelFormat.Format16bppRgb555);
+                this.imgTab = new Bitmap(base.Width, 0x12, PixelFormat.Format32bppRgb);
                 this.g = Graphics.FromImage(this.imgTab);
                 this.g.TextRenderingHint = TextRenderingHint.ClearTypeGridFit;
                 this.g.DrawImage(this.imgTabM, 0, 0, base.Width, 0x12);

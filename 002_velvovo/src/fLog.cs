@@ -36,11 +36,11 @@ namespace velvovo
 			AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			BackColor = System.Drawing.Color.FromArgb(240, 240, 240);
 			ClientSize = new System.Drawing.Size(362, 238);
-			ControlBox = false;
 			Controls.Add(butClose);
 			Controls.Add(lbLog);
 			ForeColor = System.Drawing.SystemColors.ControlText;
 			FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
+			ControlBox = false;
 			Icon = (System.Drawing.Icon)(resources.GetObject("$this.Icon"));
 			MaximizeBox = false;
 			MinimizeBox = false;

@@ -50,29 +50,29 @@ namespace velvovo
 
             // Indices are grouped by tens per menu: file 0-6, tools 10-13, shutdown 20-23, help
             // 30-34; slots in between stay null.
-            mainIcons[0] = Image.FromFile(iconPath + "main\\file.PNG", true);
-            mainIcons[1] = Image.FromFile(iconPath + "main\\file\\restart.PNG", true);
-            mainIcons[2] = Image.FromFile(iconPath + "main\\file\\run.PNG", true);
-            mainIcons[3] = Image.FromFile(iconPath + "main\\file\\cmd.PNG", true);
-            mainIcons[4] = Image.FromFile(iconPath + "main\\file\\buy.PNG", true);
-            mainIcons[5] = Image.FromFile(iconPath + "main\\file\\serial.PNG", true);
-            mainIcons[6] = Image.FromFile(iconPath + "main\\file\\exit.PNG", true);
+            mainIcons[0] = Image.FromFile(iconPath + "main/file.PNG", true);
+            mainIcons[1] = Image.FromFile(iconPath + "main/file/restart.PNG", true);
+            mainIcons[2] = Image.FromFile(iconPath + "main/file/run.PNG", true);
+            mainIcons[3] = Image.FromFile(iconPath + "main/file/cmd.PNG", true);
+            mainIcons[4] = Image.FromFile(iconPath + "main/file/buy.PNG", true);
+            mainIcons[5] = Image.FromFile(iconPath + "main/file/serial.PNG", true);
+            mainIcons[6] = Image.FromFile(iconPath + "main/file/exit.PNG", true);
 
-            mainIcons[10] = Image.FromFile(iconPath + "main\\tools.PNG", true);
-            mainIcons[11] = Image.FromFile(iconPath + "main\\tools\\blacklist.PNG", true);
-            mainIcons[12] = Image.FromFile(iconPath + "main\\tools\\priomanager.PNG", true);
-            mainIcons[13] = Image.FromFile(iconPath + "main\\tools\\log.PNG", true);
+            mainIcons[10] = Image.FromFile(iconPath + "main/tools.PNG", true);
+            mainIcons[11] = Image.FromFile(iconPath + "main/tools/blacklist.PNG", true);
+            mainIcons[12] = Image.FromFile(iconPath + "main/tools/priomanager.PNG", true);
+            mainIcons[13] = Image.FromFile(iconPath + "main/tools/log.PNG", true);
 
-            mainIcons[20] = Image.FromFile(iconPath + "main\\off.PNG", true);
-            mainIcons[21] = Image.FromFile(iconPath + "main\\off\\turnoff.PNG", true);
-            mainIcons[22] = Image.FromFile(iconPath + "main\\off\\restart.PNG", true);
-            mainIcons[23] = Image.FromFile(iconPath + "main\\off\\logoff.PNG", true);
+            mainIcons[20] = Image.FromFile(iconPath + "main/off.PNG", true);
+            mainIcons[21] = Image.FromFile(iconPath + "main/off/turnoff.PNG", true);
+            mainIcons[22] = Image.FromFile(iconPath + "main/off/restart.PNG", true);
+            mainIcons[23] = Image.FromFile(iconPath + "main/off/logoff.PNG", true);
 
-            mainIcons[30] = Image.FromFile(iconPath + "main\\help.PNG", true);
-            mainIcons[31] = Image.FromFile(iconPath + "main\\help\\forum.PNG", true);
-            mainIcons[32] = Image.FromFile(iconPath + "main\\help\\web.PNG", true);
-            mainIcons[33] = Image.FromFile(iconPath + "main\\help\\update.PNG", true);
-            mainIcons[34] = Image.FromFile(iconPath + "main\\help\\about.PNG", true);
+            mainIcons[30] = Image.FromFile(iconPath + "main/help.PNG", true);
+            mainIcons[31] = Image.FromFile(iconPath + "main/help/forum.PNG", true);
+            mainIcons[32] = Image.FromFile(iconPath + "main/help/web.PNG", true);
+            mainIcons[33] = Image.FromFile(iconPath + "main/help/update.PNG", true);
+            mainIcons[34] = Image.FromFile(iconPath + "main/help/about.PNG", true);
 
 
 
@@ -86,15 +86,15 @@ namespace velvovo
             ItemIcons[5] = Form1.imgPrio5;
 
             // Actions start at 10, leaving slots 6-9 null.
-            ItemIcons[10] = Image.FromFile(iconPath + "item\\doc.PNG", true);
-            ItemIcons[11] = Image.FromFile(iconPath + "item\\kill.PNG", true);
-            ItemIcons[12] = Image.FromFile(iconPath + "item\\killadd.PNG", true);
-            ItemIcons[13] = Image.FromFile(iconPath + "item\\prio.PNG", true);
-            ItemIcons[14] = Image.FromFile(iconPath + "item\\addprio.PNG", true);
-            ItemIcons[15] = Image.FromFile(iconPath + "item\\details.PNG", true);
+            ItemIcons[10] = Image.FromFile(iconPath + "item/doc.PNG", true);
+            ItemIcons[11] = Image.FromFile(iconPath + "item/kill.PNG", true);
+            ItemIcons[12] = Image.FromFile(iconPath + "item/killadd.PNG", true);
+            ItemIcons[13] = Image.FromFile(iconPath + "item/prio.PNG", true);
+            ItemIcons[14] = Image.FromFile(iconPath + "item/addprio.PNG", true);
+            ItemIcons[15] = Image.FromFile(iconPath + "item/details.PNG", true);
             
             // Loads exit.PNG again as a separate image from mainIcons[6]; slots 1-4 stay null.
-            trayIcons[0] = Image.FromFile(iconPath + "main\\file\\exit.PNG", true);
+            trayIcons[0] = Image.FromFile(iconPath + "main/file/exit.PNG", true);
             
         }
 

@@ -732,6 +732,7 @@ namespace velvovo
 		public lItem()
 		{
 			InitializeComponent();
+			new ioMenuItems(this.contextMenu1, Form1.iconProvider.ItemIcons);
 		}
 
 		#region DragNDrop
@@ -757,6 +758,9 @@ namespace velvovo
 					Console.WriteLine(this.Name);
 
 
+					// the drag ends this press: a move during the drop must not start another
+					mouseDown = false;
+					Form1.isDraging = true;
 					Form1.di = new dragItem();
 					Form1.di.Location = Control.MousePosition;
 					
@@ -768,6 +772,7 @@ namespace velvovo
 					tmp.prcMEM = this.prcMEM;
 					tmp.prcPrio = this.prcPrio;
 					tmp.prcTitle = this.prcTitle;
+					tmp.prcFile = this.prcFile;
 					tmp.prcCPU = this.prcCPU;
 					tmp.prcID = this.prcID;
 					tmp.update();

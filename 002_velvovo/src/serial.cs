@@ -274,7 +274,6 @@ namespace velvovo
             base.AutoScaleBaseSize = new Size(5, 13);
             this.BackColor = Color.FromArgb(250, 250, 250);
             base.ClientSize = new Size(280, 0xe0);
-            base.ControlBox = false;
             base.Controls.Add(this.button4);
             base.Controls.Add(this.button3);
             base.Controls.Add(this.label5);
@@ -290,6 +289,7 @@ namespace velvovo
             base.Controls.Add(this.label1);
             this.ForeColor = Color.White;
             base.FormBorderStyle = FormBorderStyle.FixedToolWindow;
+            base.ControlBox = false;
             base.Icon = (Icon) manager.GetObject("$this.Icon");
             base.MaximizeBox = false;
             base.MinimizeBox = false;
