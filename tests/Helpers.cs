@@ -50,23 +50,23 @@ namespace velvovo.Tests
 
 		/// <summary>
 		/// A process that keeps a processor busy. Mono reports no processor time for its own
-		/// children, so it is started by a shell that leaves it behind.
+		/// children, so it is the child of a shell, which waits for it and so clears it away.
 		/// </summary>
 		public static Process startBusyChild()
 		{
-			ProcessStartInfo info = new ProcessStartInfo("sh", "-c \"while :; do :; done > /dev/null & echo $!\"");
+			ProcessStartInfo info = new ProcessStartInfo("sh", "-c \"while :; do :; done > /dev/null & echo $!; wait\"");
 			info.UseShellExecute = false;
 			info.RedirectStandardOutput = true;
 			Process sh = Process.Start(info);
-			int id = Convert.ToInt32(sh.StandardOutput.ReadLine());
-			sh.WaitForExit();
-			return Process.GetProcessById(id);
+			return Process.GetProcessById(Convert.ToInt32(sh.StandardOutput.ReadLine()));
 		}
 
 		public static void end(Process p)
 		{
 			try{p.Kill();}catch{}
-			p.WaitForExit(5000);
+			// Mono cannot wait for a process that is not its child, but can tell that it has ended
+			for(int i = 0; i < 500 && !p.HasExited; i++)
+				Thread.Sleep(10);
 		}
 
 		/// <summary>Calls a handler or other private method of the program.</summary>
