@@ -13,8 +13,11 @@ namespace velvovo.Tests
 		{
 			Point p = area.PointToScreen(new Point(250, 60));
 			DragEventArgs e = new DragEventArgs(new DataObject(DataFormats.StringFormat, id + "}" + name + "}/bin/sh}3}"), 0, p.X, p.Y, DragDropEffects.All, DragDropEffects.Copy);
+			// a row's drag is under way until the drop (lItem, dragItem)
+			Form1.isDraging = true;
 			call(area, "cArea_DragEnter", area, e);
 			call(area, "cArea_DragOver", area, e);
+			Form1.isDraging = false;
 			call(area, "cArea_DragDrop", area, e);
 		}
 
@@ -48,6 +51,27 @@ namespace velvovo.Tests
 				end(busy);
 				host.Dispose();
 			}
+		}
+
+		[Fact]
+		public void theGridMarksGoOnAfterAToggleOnAMarkFrame()
+		{
+			cArea area = new cArea();
+			for(int i = 0; i < 12; i++)
+				area.update();
+			// the toggle's mark takes the 13th frame, which would have drawn the grid mark
+			((CheckBox)area.Controls["cbShowDif"]).Checked = true;
+			area.update();
+
+			bool marked = false;
+			for(int i = 0; i < 13; i++)
+			{
+				area.update();
+				// area_1_1.BMP, the grid mark, in the frame's new column
+				marked |= ((Bitmap)((PictureBox)area.Controls["pbArea0"]).Image).GetPixel(249, 50) == Color.FromArgb(32, 32, 104);
+			}
+			area.Dispose();
+			Assert.True(marked);
 		}
 	}
 }

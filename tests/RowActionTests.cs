@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -142,8 +143,45 @@ namespace velvovo.Tests
 				Assert.Equal(new[] { "vvkeepB}/x/b" }, File.ReadAllLines(blackFile));
 				black.Close();
 
+				// a blank line and one without path and level are no entries
+				File.AppendAllText(prioFile, "\nvvnolevel\n");
 				ListView lvPrio = (ListView)new formPrio().Controls["lvPrio"];
+				Assert.Equal(new[] { "vvkeepC" }, lvPrio.Items.Cast<ListViewItem>().Select(i => i.Text));
 				Assert.Equal(5, lvPrio.Items.Cast<ListViewItem>().Single(i => i.Text == "vvkeepC").ImageIndex);
+			}
+			finally
+			{
+				clearManagers();
+			}
+		}
+
+		/// <summary>Text dragged from another program over a drop target, before any row was dragged.</summary>
+		static void dropText(object target, string prefix, string text)
+		{
+			Form1.di = null;
+			DragEventArgs e = new DragEventArgs(new DataObject(DataFormats.StringFormat, text), 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
+			foreach(string h in new[] { "_DragEnter", "_DragOver", "_DragDrop" })
+			{
+				if(target.GetType().GetMethod(prefix + h, BindingFlags.NonPublic | BindingFlags.Instance) != null)
+					call(target, prefix + h, target, e);
+			}
+			call(target, prefix + "_DragLeave", target, EventArgs.Empty);
+		}
+
+		[Fact]
+		public void textFromAnotherProgramIsNoRow()
+		{
+			try
+			{
+				cArea area = new cArea();
+				dropText(area, "cArea", "some text");
+				dropText(area, "cArea", "x}y");
+				Assert.Equal(new[] { "idle", "none" }, new[] { area.Controls["textBox1"].Text, area.Controls["textBox2"].Text });
+
+				dropText(Form1.fBlack, "lvBlack", "some text");
+				dropText(Form1.fPrio, "lvPrio", "1}vvtext}/x}high");
+				Assert.Empty(((ListView)Form1.fBlack.Controls["lvBlack"]).Items);
+				Assert.Empty(((ListView)Form1.fPrio.Controls["lvPrio"]).Items);
 			}
 			finally
 			{

@@ -164,7 +164,7 @@ namespace velvovo
 				bChgSelection = false;
 			}
 			else
-			if(areaDrawCount==13)
+			if(areaDrawCount>=13)
 			{
 				areaDrawCount=0;
 				areaDrawCount1++;
@@ -418,12 +418,14 @@ namespace velvovo
 			this.bAreaDrag = false;
 			
 			string sData = (string)(e.Data.GetData(System.Windows.Forms.DataFormats.StringFormat));
-			// The drop text is expected as "id}name". Text without '}' or with a non-numeric id
-			// throws here.
+			// The drop text is expected as "id}name". Text without '}' or with a non-numeric id,
+			// dropped from another program, changes nothing.
 			string[] prc = sData.Split('}');
+			int prcId;
+			if(prc.Length < 2 || !int.TryParse(prc[0], out prcId))
+				return;
 			
 			string prcName = prc.GetValue(1).ToString();
-			int prcId = Convert.ToInt32(prc.GetValue(0));
 			
 			// The side comes from the last DragOver position, so x > 150 assigns process 2 and
 			// anything else assigns process 1.
@@ -444,15 +446,21 @@ namespace velvovo
 			label2.ForeColor = System.Drawing.Color.White;
 			label3.ForeColor = System.Drawing.Color.White;
 			//----------------------------------------------
-			((lItem)Form1.di.Controls[0]).selMode = 0;
-			((lItem)Form1.di.Controls[0]).Refresh();
+			if(Form1.isDraging)
+			{
+				((lItem)Form1.di.Controls[0]).selMode = 0;
+				((lItem)Form1.di.Controls[0]).Refresh();
+			}
 			//----------------------------------------------
 			this.bAreaDrag = false;
 		}
 		private void cArea_DragOver(object sender, System.Windows.Forms.DragEventArgs e)
 		{
 			// The drag position arrives in screen coordinates and is converted to control
-			// coordinates so it compares against the 150 px split.
+			// coordinates so it compares against the 150 px split. A drag that no row started is
+			// not taken.
+			if(!Form1.isDraging)
+				return;
 			Point pDrg = this.PointToClient(new Point(e.X,e.Y));
 			this.pDragItem = pDrg;
 			if(pDrg.X > 150)

@@ -57,6 +57,8 @@ namespace velvovo
             }
             catch
             {
+                // the old strip is already disposed: the picture box must not paint it
+                this.pictureBox2.Image = null;
             }
         }
 

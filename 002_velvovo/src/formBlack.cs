@@ -493,7 +493,8 @@ namespace velvovo {
 		#region External DragDrop
 		private void lvBlack_DragEnter(object sender, System.Windows.Forms.DragEventArgs e) {
 
-			if (e.Data.GetDataPresent(typeof(string))) {
+			// Only a row of the program's own drag is taken.
+			if (e.Data.GetDataPresent(typeof(string)) && Form1.isDraging) {
 
 				e.Effect = DragDropEffects.Move;
 				lvBlack.BackColor  = Color.LightSteelBlue;
@@ -506,17 +507,17 @@ namespace velvovo {
 
 			lvBlack.BackColor  = Color.FromArgb(250,250,250);
 
-			(((Form1.di.Controls[0]) as lItem).selMode)  = 0; (Form1.di.Controls[0] as lItem).Refresh();
+			if(Form1.isDraging) { (((Form1.di.Controls[0]) as lItem).selMode)  = 0; (Form1.di.Controls[0] as lItem).Refresh(); }
 		}
 
 		private void lvBlack_DragDrop(object sender, System.Windows.Forms.DragEventArgs e) {
 
 			string data = (string)e.Data.GetData(DataFormats.StringFormat);
 			// The dropped text is split on '}', and fields 1 and 2 become name and path; field 0
-			// is not used.
+			// is not used. Text with fewer fields, dropped from another program, is not added.
 			string[] entrys = data.Split('}');
 
-			addItem(entrys.GetValue(1).ToString(), entrys.GetValue(2).ToString());
+			if(entrys.Length > 2) addItem(entrys.GetValue(1).ToString(), entrys.GetValue(2).ToString());
 
 			lvBlack.BackColor = Color.WhiteSmoke;
 		}

@@ -391,9 +391,8 @@ namespace velvovo
 						Process[] pr = Process.GetProcessesByName(lvPrio.Items[i].Text);
 						if (pr.Length  == 0) lvPrio.Items[i].StateImageIndex = 0;
 						else {
-							// Only the first process returned for the name is changed; other
-							// instances keep their priority.
-							pr[0].PriorityClass = this.intToPrio(lvPrio.Items[i].ImageIndex);
+							// Every process returned for the name is changed.
+							foreach(Process p in pr) p.PriorityClass = this.intToPrio(lvPrio.Items[i].ImageIndex);
 							lvPrio.Items[i].StateImageIndex = 2;
 						}
 								
@@ -434,11 +433,12 @@ namespace velvovo
 				try
 				{
 					// Each line is "name}path}level", e.g. "notepad}C:\Windows\notepad.exe}3"; a
-					// '}' inside a name or path shifts the fields.
+					// '}' inside a name or path shifts the fields. A line without a level is skipped.
 					string[] data = line.Split('}');
+					int level = Convert.ToInt32(data.GetValue(2));
 					this.lvPrio.Items.Add(data.GetValue(0).ToString(),0);
 					lvPrio.Items[lvPrio.Items.Count -1].SubItems.Add(data.GetValue(1).ToString());
-					lvPrio.Items[lvPrio.Items.Count -1].ImageIndex = Convert.ToInt32(data.GetValue(2));
+					lvPrio.Items[lvPrio.Items.Count -1].ImageIndex = level;
 				}
 				catch{}
 			}
@@ -510,8 +510,9 @@ namespace velvovo
 
 		private void lvPrio_DragEnter(object sender, System.Windows.Forms.DragEventArgs e)
 		{
-			// Only string payloads are accepted; the drop handler expects "}"-separated fields.
-			if(e.Data.GetDataPresent(typeof(System.String)))
+			// Only string payloads of the program's own row drag are accepted; the drop handler
+			// expects "}"-separated fields.
+			if(e.Data.GetDataPresent(typeof(System.String)) && Form1.isDraging)
 			{
 				e.Effect = DragDropEffects.Move;
 				this.lvPrio.BackColor = Color.LightSteelBlue;
@@ -523,16 +524,22 @@ namespace velvovo
 		private void lvPrio_DragLeave(object sender, System.EventArgs e)
 		{
 			this.lvPrio.BackColor = Color.FromArgb(250,250,250);
-			((lItem) Form1.di.Controls[0]).selMode = 0;
-			Form1.di.Controls[0].Refresh();
+			if(Form1.isDraging)
+			{
+				((lItem) Form1.di.Controls[0]).selMode = 0;
+				Form1.di.Controls[0].Refresh();
+			}
 		}
 
 		private void lvPrio_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
 		{
 			string packet = (string)e.Data.GetData(System.Windows.Forms.DataFormats.StringFormat);
 			string[] data = packet.Split('}');
-			// Field 0 of the packet is not used; fields 1 to 3 are name, path and level.
-			addItem(data.GetValue(1).ToString(), data.GetValue(2).ToString(),this.intToPrio(Convert.ToInt32(data.GetValue(3))));
+			// Field 0 of the packet is not used; fields 1 to 3 are name, path and level. Text of
+			// another form, dropped from another program, is not added.
+			int level;
+			if(data.Length > 3 && int.TryParse(data[3], out level))
+				addItem(data.GetValue(1).ToString(), data.GetValue(2).ToString(),this.intToPrio(level));
 			this.lvPrio.BackColor = Color.WhiteSmoke;
 			Console.WriteLine("prio drag drop");
 

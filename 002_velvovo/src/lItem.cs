@@ -17,7 +17,7 @@ namespace velvovo
 		/// </summary>
 		private System.ComponentModel.IContainer components;
 		public int prcID;
-		public int prcIDOld;
+		public int prcIDOld = -1; // no process yet, so the first update loads the row even for id 0
 		public IntPtr prcHwnd;
 		public string prcName;
 		public string prcTitle;

@@ -209,11 +209,11 @@ namespace velvovo
 					ProcessPriorityClass prio = ProcessPriorityClass.Idle;
 					try	{prio = prc[i].PriorityClass;}catch{}
 					
-					//get time from ProcessList
+					//get time from ProcessList; a protected or ended process keeps its last time
 					if(prc[i].Id<4)
 						cpu_x64 = Form1.getIdle();
 					else
-						cpu_x64 = prc[i].TotalProcessorTime.TotalMilliseconds;
+						try	{cpu_x64 = prc[i].TotalProcessorTime.TotalMilliseconds;}catch{cpu_x64 = ((cPrcItem)this[idx]).oldCPU;}
 					
 					//calc diff between oldTime and last CPU time - we got UpTime of process
 					double diff = cpu_x64 - ((cPrcItem)this[idx]).oldCPU;
@@ -226,11 +226,9 @@ namespace velvovo
 				}
 				//get max
 				try{
-					// this[i] is indexed by the position in the Process array, not by idx, so the
-					// maximum covers list entries by position. The catch swallows indices past the
-					// list's end.
-					if(((cPrcItem)this[i]).curMEM > memMax)
-						memMax = ((cPrcItem)this[i]).curMEM;
+					// The catch skips a process that is not in the list yet (idx -1).
+					if(((cPrcItem)this[idx]).curMEM > memMax)
+						memMax = ((cPrcItem)this[idx]).curMEM;
 				}catch{}
 			}
 			//--------------------------------------------------
@@ -275,9 +273,9 @@ namespace velvovo
 						Form1.log.addLog(((cPrcItem)this[j]).name+" closed");
 
 						Console.WriteLine("cComStruct: remove item at: "+idx);
-						// After RemoveAt, j is not stepped back, so the entry that moves into slot
-						// j is skipped until the next update.
+						// j steps back, so the entry that moves into slot j is checked too.
 						this.RemoveAt(idx);
+						j--;
 					}
 				}
 				this.sort();
@@ -299,7 +297,7 @@ namespace velvovo
 			if(prc[i].Id<4)
 				cpu_x64 = Form1.getIdle();
 			else
-				cpu_x64 = prc[i].TotalProcessorTime.TotalMilliseconds;
+				try	{cpu_x64 = prc[i].TotalProcessorTime.TotalMilliseconds;}catch{cpu_x64 = 0;}
 			
 			//--------------------------------------------------
 			this.Add(new cPrcItem(prc[i].Id, _hwnd, prc[i].ProcessName, filename,
