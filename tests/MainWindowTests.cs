@@ -31,7 +31,7 @@ namespace velvovo.Tests
 				Assert.Contains(rows(f), r => r.prcID == child.Id && r.prcName == "vvlistchild");
 
 				end(child);
-				// a removal can be put off to the next poll (cPrcList.update)
+				// a poll that meets a process ending while Mono reads its name stops early (Form1), so the removal can come a poll later
 				tick(f);
 				tick(f);
 				Assert.DoesNotContain(rows(f), r => r.prcID == child.Id);
