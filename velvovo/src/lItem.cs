@@ -25,7 +25,7 @@ namespace velvovo
 		public string prcDesc;
 		public System.Diagnostics.ProcessPriorityClass prcPrio;
 		private System.Diagnostics.ProcessPriorityClass prcPrio_old;
-		private System.Drawing.Image ingPrio;
+		private System.Drawing.Image imgPrio;
 		private System.Drawing.Icon imgIcon;
 		private System.Windows.Forms.PictureBox pbBarCPU;
 		public int prcCPU;
@@ -106,7 +106,7 @@ namespace velvovo
 			{
 				if(prcPrio == ProcessPriorityClass.RealTime) 
 				{
-					ingPrio = Form1.imgPrio0;
+					imgPrio = Form1.imgPrio0;
 					miSet0.Checked = true;
 				}
 				else
@@ -116,7 +116,7 @@ namespace velvovo
 
 				if(prcPrio == ProcessPriorityClass.High) 
 				{
-					ingPrio = Form1.imgPrio1;
+					imgPrio = Form1.imgPrio1;
 					miSet1.Checked = true;
 				}
 				else
@@ -126,7 +126,7 @@ namespace velvovo
 
 				if(prcPrio == ProcessPriorityClass.AboveNormal) 
 				{
-					ingPrio = Form1.imgPrio2;
+					imgPrio = Form1.imgPrio2;
 					miSet2.Checked = true;
 				}
 				else
@@ -136,7 +136,7 @@ namespace velvovo
 
 				if(prcPrio == ProcessPriorityClass.Normal) 
 				{
-					ingPrio = Form1.imgPrio3;
+					imgPrio = Form1.imgPrio3;
 					miSet3.Checked = true;
 				}
 				else
@@ -145,7 +145,7 @@ namespace velvovo
 				}
 
 				if(prcPrio == ProcessPriorityClass.BelowNormal) 
-				{ingPrio = Form1.imgPrio4;
+				{imgPrio = Form1.imgPrio4;
 					miSet4.Checked = true;
 				}
 				else
@@ -155,7 +155,7 @@ namespace velvovo
 
 				if(prcPrio == ProcessPriorityClass.Idle) 
 				{
-					ingPrio = Form1.imgPrio5;
+					imgPrio = Form1.imgPrio5;
 					miSet5.Checked = true;
 				}
 				else
@@ -342,8 +342,8 @@ namespace velvovo
 				} catch {g.DrawImage(Form1.imgIconNa,new Rectangle(0,0,16,16));}
 			}
 
-			// ingPrio is set only in update, so it must run before the first paint.
-			g.DrawImage(ingPrio,6,6,14,14);
+			// imgPrio is set only in update, so it must run before the first paint.
+			g.DrawImage(imgPrio,6,6,14,14);
 
 
 			// Hover and selected states draw bold text darkened by 40 per channel, clamped at 0;
