@@ -34,7 +34,7 @@ namespace velvovo
 			ShowInTaskbar = false;
 			Text = "dragItem";
 			TopMost = true;
-			Load += new System.EventHandler(this.Form1_Load);
+			Load += new System.EventHandler(this.dragItem_Load);
 			MouseUp += new System.Windows.Forms.MouseEventHandler(this.dragItem_MouseUp);
 			DragOver += new System.Windows.Forms.DragEventHandler(this.dragItem_DragOver);
 			DragDrop += new System.Windows.Forms.DragEventHandler(this.dragItem_DragDrop);
@@ -63,7 +63,7 @@ namespace velvovo
 			InitializeComponent();
 		}
 		private System.Windows.Forms.Timer timer1;
-		private void Form1_Load(object sender, System.EventArgs e)
+		private void dragItem_Load(object sender, System.EventArgs e)
 		{
 	
 		}
