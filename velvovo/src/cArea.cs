@@ -53,7 +53,7 @@ namespace velvovo
 		private double cur2;
 		private TimeSpan stp2;
 		//--------------------------------------------------
-		private double cpu_x64;
+		private double cpuTotal;
 		
 		//--------------------------------------------------
 		private bool bAreaDrag;

@@ -46,8 +46,8 @@ namespace velvovo
 				TimeSpan now;
 				if(id == 0)
 				{
-					cpu_x64 = Form1.getIdle();
-					now = TimeSpan.FromMilliseconds(cpu_x64);
+					cpuTotal = Form1.getIdle();
+					now = TimeSpan.FromMilliseconds(cpuTotal);
 				}
 				else
 				{

@@ -163,7 +163,7 @@ namespace velvovo
 		public prcListSorting sortOrder = prcListSorting.id;
 		public double memMax;
 		//--------------------------------------------------
-		private double cpu_x64; //is getting from Process obj
+		private double cpuTotal; //is getting from Process obj
 		//--------------------------------------------------
 		private int idx = -1;//default, not set
 		//--------------------------------------------------
@@ -211,16 +211,16 @@ namespace velvovo
 					
 					//get time from ProcessList; a protected or ended process keeps its last time
 					if(prc[i].Id<4)
-						cpu_x64 = Form1.getIdle();
+						cpuTotal = Form1.getIdle();
 					else
-						try	{cpu_x64 = prc[i].TotalProcessorTime.TotalMilliseconds;}catch{cpu_x64 = ((cPrcItem)this[idx]).oldCPU;}
+						try	{cpuTotal = prc[i].TotalProcessorTime.TotalMilliseconds;}catch{cpuTotal = ((cPrcItem)this[idx]).oldCPU;}
 					
 					//calc diff between oldTime and last CPU time - we got UpTime of process
-					double diff = cpu_x64 - ((cPrcItem)this[idx]).oldCPU;
+					double diff = cpuTotal - ((cPrcItem)this[idx]).oldCPU;
 					
 					//set values TO the ArrayItem
 					((cPrcItem)this[idx]).curCPU = diff;
-					((cPrcItem)this[idx]).oldCPU = cpu_x64;
+					((cPrcItem)this[idx]).oldCPU = cpuTotal;
 					((cPrcItem)this[idx]).curMEM = prc[i].WorkingSet;
 					((cPrcItem)this[idx]).prio = prio;
 				}
@@ -295,13 +295,13 @@ namespace velvovo
 			IntPtr _hwnd = (IntPtr)FindWindow(prc[i].ProcessName,null);
 			//--------------------------------------------------
 			if(prc[i].Id<4)
-				cpu_x64 = Form1.getIdle();
+				cpuTotal = Form1.getIdle();
 			else
-				try	{cpu_x64 = prc[i].TotalProcessorTime.TotalMilliseconds;}catch{cpu_x64 = 0;}
+				try	{cpuTotal = prc[i].TotalProcessorTime.TotalMilliseconds;}catch{cpuTotal = 0;}
 			
 			//--------------------------------------------------
 			this.Add(new cPrcItem(prc[i].Id, _hwnd, prc[i].ProcessName, filename,
-				                    cpu_x64, cpu_x64, 0,
+				                    cpuTotal, cpuTotal, 0,
 				                    prc[i].WorkingSet, prc[i].WorkingSet, prio));
 			//--------------------------------------------------
 		}
