@@ -164,9 +164,7 @@ namespace velvovo{
                     icon = icons[iNumInt];
                 }
             
-                int tLen = itemName.Length;
-                itemName = itemName.Substring(3, tLen-3);
-                itemName = "" + itemName;
+                itemName = itemName.Substring(3);
 
 
             }
@@ -174,16 +172,12 @@ namespace velvovo{
             //Title item...
             if(itemName.StartsWith(">")){
                 isTitle = true;
-                int tLen = itemName.Length;
-                itemName = itemName.Substring(1, tLen-1);
-                itemName = "" + itemName;
+                itemName = itemName.Substring(1);
             }
 
             if(itemName.StartsWith("<")){
                 isGroup = true;
-                int tLen = itemName.Length;
-                itemName = itemName.Substring(1, tLen-1);
-                itemName = "" + itemName;
+                itemName = itemName.Substring(1);
             }
 
             // Shortcuts...
@@ -207,7 +201,7 @@ namespace velvovo{
 
                 // State is a flags value, so Selected is tested by masking rather than by
                 // equality; this swaps the close button to its hover image.
-                if (((int)e.State & ((int)DrawItemState.Selected)) != 0) {
+                if ((e.State & DrawItemState.Selected) != 0) {
                     e.Graphics.DrawImage(Form1.iconProvider.imgCloseOver, e.Bounds.Width-11, 0, 11,11);
                 } else {
                     e.Graphics.DrawImage(Form1.iconProvider.imgClose, e.Bounds.Width-11, 0, 11,11);
@@ -218,13 +212,13 @@ namespace velvovo{
             if (isGroup) {
                 b = new SolidBrush(Color.LightSteelBlue);
             } else {
-                if (((int)e.State & ((int)DrawItemState.Selected)) != 0) {
+                if ((e.State & DrawItemState.Selected) != 0) {
                     b = new SolidBrush(Color.FromArgb(100, 0, 0, 255));
                     hasFocus = true;
                 }
 
                 // -- Check if the submenu is being shown... this is rendered weirdly in .net
-                if (((int)e.State & ((int)DrawItemState.HotLight)) != 0) {
+                if ((e.State & DrawItemState.HotLight) != 0) {
                     b = new SolidBrush(Color.FromArgb(100, 0, 0, 255));
                     hasFocus = true;
                 } else {
@@ -273,7 +267,7 @@ namespace velvovo{
                 if (isGroup) {
                     // Group text starts 15 pixels left of the item to cancel part of the six-space
                     // indent.
-                    e.Graphics.DrawString(itemName, fontGroup, brushFontGroup, e.Bounds.Left + -15, e.Bounds.Top);
+                    e.Graphics.DrawString(itemName, fontGroup, brushFontGroup, e.Bounds.Left - 15, e.Bounds.Top);
                 }
             }
 
