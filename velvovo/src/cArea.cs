@@ -449,7 +449,7 @@ namespace velvovo
 			if(Form1.isDraging)
 			{
 				((lItem)Form1.di.Controls[0]).selMode = 0;
-				((lItem)Form1.di.Controls[0]).Refresh();
+				Form1.di.Controls[0].Refresh();
 			}
 			//----------------------------------------------
 			this.bAreaDrag = false;
@@ -472,7 +472,7 @@ namespace velvovo
 				if(((lItem)Form1.di.Controls[0]).selMode != 1)
 				{
 					((lItem)Form1.di.Controls[0]).selMode = 1;
-					((lItem)Form1.di.Controls[0]).Refresh();
+					Form1.di.Controls[0].Refresh();
 				}
 				label2.ForeColor = System.Drawing.Color.White;
 				label3.ForeColor = System.Drawing.Color.Black;
@@ -485,7 +485,7 @@ namespace velvovo
 				if(((lItem)Form1.di.Controls[0]).selMode != 3)
 				{
 					((lItem)Form1.di.Controls[0]).selMode = 3;
-					((lItem)Form1.di.Controls[0]).Refresh();
+					Form1.di.Controls[0].Refresh();
 				}
 				label2.ForeColor = System.Drawing.Color.Black;
 				label3.ForeColor = System.Drawing.Color.White;

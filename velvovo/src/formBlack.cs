@@ -499,7 +499,7 @@ namespace velvovo {
 				e.Effect = DragDropEffects.Move;
 				lvBlack.BackColor  = Color.LightSteelBlue;
 
-				(((Form1.di.Controls[0]) as lItem).selMode) = 2; (Form1.di.Controls[0] as lItem).Refresh();
+				(((Form1.di.Controls[0]) as lItem).selMode) = 2; Form1.di.Controls[0].Refresh();
 			}
 		}
 	
@@ -507,7 +507,7 @@ namespace velvovo {
 
 			lvBlack.BackColor  = Color.FromArgb(250,250,250);
 
-			if(Form1.isDraging) { (((Form1.di.Controls[0]) as lItem).selMode)  = 0; (Form1.di.Controls[0] as lItem).Refresh(); }
+			if(Form1.isDraging) { (((Form1.di.Controls[0]) as lItem).selMode)  = 0; Form1.di.Controls[0].Refresh(); }
 		}
 
 		private void lvBlack_DragDrop(object sender, System.Windows.Forms.DragEventArgs e) {

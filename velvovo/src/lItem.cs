@@ -267,9 +267,8 @@ namespace velvovo
 					
 					// SHGetFileInfo fills shinfo.hIcon with a small icon for the file; the
 					// returned value is kept in hImgSmall.
-					hImgSmall = Win32.SHGetFileInfo(prcFile, (uint)0, ref shinfo, (uint)Marshal.SizeOf(shinfo), Win32.SHGFI_SMALLICON|Win32.SHGFI_ICON);
+					hImgSmall = Win32.SHGetFileInfo(prcFile, 0, ref shinfo, (uint)Marshal.SizeOf(shinfo), Win32.SHGFI_SMALLICON|Win32.SHGFI_ICON);
 					
-					imgIcon = null;
 					imgIcon = Icon.FromHandle(shinfo.hIcon);
 
 					// A null description from the version info throws here and ends in the catch,
