@@ -3,7 +3,7 @@ namespace velvovo
     public enum prcListSorting
     {
         cpu = 2,
-        @file = 8,
+        file = 8,
         id = 0,
         mem = 5,
         name = 1,
